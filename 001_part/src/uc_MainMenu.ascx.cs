@@ -111,7 +111,7 @@ public partial class UserControls_TA_uc_MainMenu : System.Web.UI.UserControl
                 Session.Clear();
             }
         }
-        HttpContext.Current.Response.Redirect("../Index.aspx");
+        HttpContext.Current.Response.Redirect("../index.aspx");
     }
 
     #endregion

@@ -153,6 +153,27 @@ public class Transactions_TA_UI_Transactions_WFHAdd : BasePage, System.Web.Sessi
     }
 
     // ================================================================
+    //  Employee search: fills the name and WFH eligibility of the typed employee code.
+    // ================================================================
+    protected void btn_Search_Click(object sender, EventArgs e)
+    {
+        DataSet ds = objEligibility.SelectEmployees(txt_EmployeeId.Text.Trim(), string.Empty, 0);
+        if (txt_EmployeeId.Text.Trim() == string.Empty || ds.Tables[0].Rows.Count == 0)
+        {
+            txt_Name.Text = string.Empty;
+            hdnEmployeeId.Value = string.Empty;
+            lbl_WFHEligibility.Text = string.Empty;
+            ScriptManager.RegisterStartupScript(this, GetType(), "Alert",
+                "alert('No employee found with this Employee ID.');", true);
+            return;
+        }
+        DataRow dr = ds.Tables[0].Rows[0];
+        txt_Name.Text = Convert.ToString(dr["Employee_Name"]);
+        hdnEmployeeId.Value = Convert.ToString(dr["Emp_Id"]);
+        lbl_WFHEligibility.Text = Convert.ToBoolean(dr["WFH_Eligible"]) ? "Eligible" : "Not Eligible";
+    }
+
+    // ================================================================
     //  Search-icon handler: optional clubbing-limit warning preview only.
     //  Does NOT allow apply when limit exhausted (that happens on Submit).
     // ================================================================
