@@ -61,7 +61,7 @@ public class Browser
             string type = a.ContainsKey("type") ? a["type"] : "text";
             if (a.ContainsKey("name") && type != "submit" && (type != "checkbox" || a.ContainsKey("checked")))
             {
-                fields[a["name"]] = a.ContainsKey("value") ? a["value"] : "on";
+                fields[a["name"]] = a.ContainsKey("value") ? a["value"] : type == "checkbox" ? "on" : string.Empty;
             }
         }
         foreach (Match select in Regex.Matches(Html, "<select name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
@@ -70,7 +70,7 @@ public class Browser
             Match chosen = options.Cast<Match>().FirstOrDefault(o => o.Groups[1].Value.Contains("selected")) ?? options.Cast<Match>().FirstOrDefault();
             fields[select.Groups[1].Value] = chosen == null ? string.Empty : HttpUtility.HtmlDecode(chosen.Groups[2].Value);
         }
-        foreach (Match area in Regex.Matches(Html, "<textarea name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
+        foreach (Match area in Regex.Matches(Html, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
         {
             fields[area.Groups[1].Value] = HttpUtility.HtmlDecode(area.Groups[2].Value).TrimStart('\r', '\n');
         }
