@@ -51,14 +51,6 @@ INSERT INTO EmailScripts (ScriptName, ScriptText) VALUES
  '<tr><td><<lblReason>></td><td><<Reason>></td></tr><tr><td><<lblRemarks>></td><td><<Remarks>></td></tr>'
  '<tr><td><<lblStatus>></td><td><<Status>></td></tr></table>'
  '<font face="Arial" size="2"><a href="<<LinkData>>">Click here for approval </a></font></body></html>'),
-('WFH Application Modify',
- '<html><body dir="<<ltr_rtl>>"><h3><<lblWFHForm>></h3><table>'
- '<tr><td><<lblEmployeeID>></td><td><<EmployeeID>></td></tr><tr><td><<lblEmployeeName>></td><td><<EmployeeName>></td></tr>'
- '<tr><td><<lblApplicationDate>></td><td><<ApplicationDate>></td></tr><tr><th colspan="2"><<lblWFHDate>></th></tr>'
- '<tr><td><<lblFromDate>></td><td><<FromDate>></td></tr><tr><td><<lblToDate>></td><td><<ToDate>></td></tr>'
- '<tr><td><<lblReason>></td><td><<Reason>></td></tr><tr><td><<lblRemarks>></td><td><<Remarks>></td></tr>'
- '<tr><td><<lblStatus>></td><td><<Status>></td></tr></table>'
- '<font face="Arial" size="2"><a href="<<LinkData>>">Click here for approval </a></font></body></html>'),
 ('WFH Annual Limit Exceeded',
  '<html><body dir="<<ltr_rtl>>"><h3>WFH annual clubbing limit exceeded</h3><table>'
  '<tr><td><<lblEmployeeID>></td><td><<EmployeeID>></td></tr><tr><td><<lblEmployeeName>></td><td><<EmployeeName>></td></tr>'
@@ -67,6 +59,7 @@ INSERT INTO EmailScripts (ScriptName, ScriptText) VALUES
  '<tr><td><<lblReason>></td><td><<Reason>></td></tr>'
  '<tr><td>Clubbed days used</td><td><<ClubbedDaysUsed>></td></tr><tr><td>Annual limit</td><td><<AnnualLimit>></td></tr></table>'
  '<font face="Arial" size="2"><a href="<<LinkData>>">Click here for approval </a></font></body></html>');
+INSERT INTO EmailScripts SELECT 'WFH Application Modify', ScriptText FROM EmailScripts WHERE ScriptName = 'WFH Application Form';
 
 SELECT setval('company_company_id_seq', 1), setval('orglevel_level_id_seq', 3), setval('orgunit_orgunit_id_seq', 8),
        setval('usergroup_usergroup_id_seq', 3), setval('shift_shift_id_seq', 1), setval('employee_emp_id_seq', 1);
