@@ -52,7 +52,7 @@
             <dx:GridViewDataColumn FieldName="TimeStamp" Caption="Time Stamp" Visible="false" />
             <dx:GridViewDataColumn Caption="View">
                 <DataItemTemplate>
-                    <asp:HyperLink ID="lnkView" runat="server" Text="&#128065;" ToolTip="View"
+                    <asp:HyperLink ID="lnkView" runat="server" Text="View"
                         NavigateUrl='<%# "TA_UI_Transactions_WFHEntryModify.aspx?WID=" + Eval("WFH_Id") %>' Visible='<%# CanShowWFHViewIcon(Eval("Emp_Id")) %>' />
                 </DataItemTemplate>
             </dx:GridViewDataColumn>
