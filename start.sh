@@ -7,7 +7,7 @@ cd "$(dirname "$0")"
 root=$(pwd)
 
 need=""
-for p in mono-devel mono-fastcgi-server4 nginx-light; do
+for p in mono-devel mono-fastcgi-server4 nginx-light curl; do
     dpkg -s "$p" >/dev/null 2>&1 || need="$need $p"
 done
 if [ -n "$need" ]; then

@@ -63,7 +63,10 @@ public class cls_Common
         object parent = DataAccess.Scalar("SELECT ParentPageId FROM Pages WHERE PageId = @id", "@id", Convert.ToInt32(pageId));
         object modulePath = DataAccess.Scalar("SELECT Path FROM Pages WHERE PageId = @id", "@id", parent);
         string type = Convert.ToString(session["Demo"]);
-        if (type != "Standard" && type != "Express") type = string.Empty;
+        if (type != "Standard" && type != "Express")
+        {
+            type = string.Empty;
+        }
         ResourceManager rm = new ResourceManager(Convert.ToString(session["Session_ActiveLanguage"]), Assembly.Load("App_GlobalResources"));
         string folder = Convert.ToString(modulePath).Split('/')[0];
 
