@@ -60,18 +60,20 @@ public class cls_Common
     public void menu(string menuName, string pageId)
     {
         HttpSessionState session = HttpContext.Current.Session;
-        object parent = DataAccess.Scalar("SELECT ParentPageId FROM Pages WHERE PageId = @id", "@id", Convert.ToInt32(pageId));
-        object modulePath = DataAccess.Scalar("SELECT Path FROM Pages WHERE PageId = @id", "@id", parent);
+        DataTable module = DataAccess.Fill("SELECT m.PageId, m.Path FROM Pages p JOIN Pages m ON m.PageId = p.ParentPageId WHERE p.PageId = @id",
+            "@id", Convert.ToInt32(pageId)).Tables[0];
+        int parent = module.Rows.Count > 0 ? Convert.ToInt32(module.Rows[0]["PageId"]) : 0;
+        string modulePath = module.Rows.Count > 0 ? Convert.ToString(module.Rows[0]["Path"]) : string.Empty;
         string type = Convert.ToString(session["Demo"]);
         if (type != "Standard" && type != "Express")
         {
             type = string.Empty;
         }
         ResourceManager rm = new ResourceManager(Convert.ToString(session["Session_ActiveLanguage"]), Assembly.Load("App_GlobalResources"));
-        string folder = Convert.ToString(modulePath).Split('/')[0];
+        string folder = modulePath.Split('/')[0];
 
         string html = "<ul id='" + menuName + "' class='leftmenu'>";
-        foreach (DataRow dr in getUserMenu(Convert.ToInt32(parent), Convert.ToInt32(session["userGroup_Id"]), type).Tables[0].Rows)
+        foreach (DataRow dr in getUserMenu(parent, Convert.ToInt32(session["userGroup_Id"]), type).Tables[0].Rows)
         {
             string name = HttpUtility.HtmlEncode(rm.GetString(Convert.ToString(dr["displayName"]), Thread.CurrentThread.CurrentCulture));
             html += Convert.ToString(dr["path"]) == string.Empty
