@@ -157,8 +157,9 @@ public class Transactions_TA_UI_Transactions_WFHAdd : BasePage, System.Web.Sessi
     // ================================================================
     protected void btn_Search_Click(object sender, EventArgs e)
     {
-        DataSet ds = objEligibility.SelectEmployees(txt_EmployeeId.Text.Trim(), string.Empty, 0);
-        if (txt_EmployeeId.Text.Trim() == string.Empty || ds.Tables[0].Rows.Count == 0)
+        string code = txt_EmployeeId.Text.Trim();
+        DataSet ds = code == string.Empty ? null : objEligibility.SelectEmployees(code, string.Empty, 0);
+        if (ds == null || ds.Tables[0].Rows.Count == 0)
         {
             txt_Name.Text = string.Empty;
             hdnEmployeeId.Value = string.Empty;
