@@ -566,7 +566,7 @@ public class Transactions_TA_UI_Transactions_WFHAdd : BasePage, System.Web.Sessi
 
                 // Save to database. Pass logged-in session user as the attributed requester.
                 int wfh_id = objWFH.SubmitWFHEntry(targetEmpCode, targetEmpId,
-                    dateSessions, reason, remarks.Replace("'", "''"),
+                    dateSessions, reason, remarks,
                     applicationStatus, intCompanyId, ref anyExceeded, ref annualUsed,
                     gintUserId);
 

@@ -223,8 +223,7 @@ public partial class Transactions_TA_UI_Transactions_WFHEntryModify : Base.BaseP
             return;
         }
 
-        // The length is checked on the trimmed text before quotes are doubled. So 250 characters
-        // with 10 apostrophes are stored as 260.
+        // The length is checked on the trimmed text, which is stored as typed.
         if (strRemarks.Length > 250)
         {
             ScriptManager.RegisterStartupScript(this, GetType(), "Alert",
@@ -240,7 +239,7 @@ public partial class Transactions_TA_UI_Transactions_WFHEntryModify : Base.BaseP
             gstrEmployeeCodeId,
             gintUserId,
             strWFHReason,
-            strRemarks.Replace("'", "''"),
+            strRemarks,
             strCurrentStatus,
             Convert.ToInt32(dr["YearSettings_Id"])
         );

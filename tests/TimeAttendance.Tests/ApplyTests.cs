@@ -22,9 +22,10 @@ public class ApplyTests
     public void An_employee_applies_for_two_full_days()
     {
         Person p = Db.Employee(3);
-        Browser b = Submit(p.LogIn(), "txt_FromDate", "19/01/2027", "txt_ToDate", "20/01/2027", "ddl_WFHReason", "Medical", "txt_Remarks", "flu");
+        Browser b = Submit(p.LogIn(), "txt_FromDate", "19/01/2027", "txt_ToDate", "20/01/2027", "ddl_WFHReason", "Medical", "txt_Remarks", "it's flu");
         Assert.Contains("WFH request submitted successfully.", b.Alerts);
         Assert.Equal("Approved", Status(p));
+        Assert.Equal("it's flu", Db.Scalar("SELECT Remarks FROM WFH_Entry WHERE Emp_Id = @id", "@id", p.Id));
         Assert.Equal("2027-01-19 Full Day,2027-01-20 Full Day", Convert.ToString(Db.Scalar(
             "SELECT string_agg(WFHDate || ' ' || Session, ',' ORDER BY WFHDate) FROM WFH_Dates JOIN WFH_Entry USING (WFH_Id) WHERE Emp_Id = @id", "@id", p.Id)));
         string mail = Assert.Single(Mails.To(p.Mail));

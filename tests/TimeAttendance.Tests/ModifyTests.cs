@@ -21,9 +21,9 @@ public class ModifyTests
 
         b.Post("btn_Update", "ddl_WFHReason", "Others", "txt_Remarks", "");
         Assert.Contains("Remarks are required when Reason is Others.", b.Alerts);
-        b.Post("btn_Update", "ddl_WFHReason", "Others", "txt_Remarks", "moving house");
+        b.Post("btn_Update", "ddl_WFHReason", "Others", "txt_Remarks", "it's moving house");
         Assert.Contains("WFH request updated successfully.", b.Alerts);
-        Assert.Equal("Others|moving house|Pending|" + p.Id, Db.Scalar(
+        Assert.Equal("Others|it's moving house|Pending|" + p.Id, Db.Scalar(
             "SELECT WFH_Reason || '|' || Remarks || '|' || WFH_Status || '|' || ModifiedBy FROM WFH_Entry WHERE WFH_Id = @id", "@id", id));
         string mail = Assert.Single(Mails.To(manager.Mail));
         Assert.Contains("Modified (Pending)", mail);
