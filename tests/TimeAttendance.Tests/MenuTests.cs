@@ -18,6 +18,20 @@ public class MenuTests
     }
 
     [Fact]
+    public void The_wfh_list_fills_the_left_menu_with_the_module_pages_the_group_may_view()
+    {
+        const string Left = "<div id=\"OrganizationLeft_mnu\" class=\"leftmenu\"><ul id='WFH' class='leftmenu'>" +
+            "<li><a href='../Transactions/TA_UI_Transactions_WFHList.aspx'>Work From Home</a></li>" +
+            "<li><a href='../Transactions/TA_UI_Transactions_WFHAdd.aspx'>Apply Work From Home</a></li><li>Reports</li></ul></div>";
+        Browser b = Db.Employee(3).LogIn();
+        Assert.DoesNotContain(Left, b.Html);
+        b.Get("Transactions/TA_UI_Transactions_WFHList.aspx");
+        Assert.Contains(Left, b.Html);
+        b.Get(Landing);
+        Assert.Contains(Left, b.Html);
+    }
+
+    [Fact]
     public void The_apply_page_is_in_the_menu_only_for_an_eligible_employee()
     {
         Assert.Contains("TA_UI_Transactions_WFHAdd.aspx", Db.Employee(3, eligible: true).LogIn().Html);
