@@ -164,7 +164,7 @@ public partial class UserControls_TA_uc_MainMenu : System.Web.UI.UserControl
         int submenucount = 1;
 
         divMenu.InnerHtml = "<div id='divMenu' class='menu'>";
-        divMenu.InnerHtml = "<ul class='tabs'>";
+        divMenu.InnerHtml += "<ul class='tabs'>";
         // Eligibility is looked up once per request, before the loops, rather than once per
         // submenu row.
         bool isWFHEligible = IsCurrentEmployeeWFHEligible();
