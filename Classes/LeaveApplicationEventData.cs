@@ -14,13 +14,13 @@ public class LeaveApplicationEventData
     }
 
     /// <summary>
-    /// levelName (the level of the employee's organization unit), Employee_FirstName and
-    /// Employee_LastName.
+    /// levelName (the level of the employee's organization unit), Employee_FirstName,
+    /// Employee_LastName and Employee_Code_Id.
     /// </summary>
     public DataSet GetEmployeeDetails(int empId)
     {
         return DataAccess.Fill(
-            "SELECT l.Level_Name AS levelName, e.Employee_FirstName, e.Employee_LastName FROM Employee e " +
+            "SELECT l.Level_Name AS levelName, e.Employee_FirstName, e.Employee_LastName, e.Employee_Code_Id FROM Employee e " +
             "JOIN OrgUnit u ON u.OrgUnit_Id = e.OrgUnit_Id JOIN OrgLevel l ON l.Level_Id = u.Level_Id WHERE e.Emp_Id = @id",
             "@id", empId);
     }

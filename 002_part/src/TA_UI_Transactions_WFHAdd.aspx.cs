@@ -111,8 +111,11 @@ public class Transactions_TA_UI_Transactions_WFHAdd : BasePage, System.Web.Sessi
         int id;
         if (int.TryParse(hdnEmployeeId.Value, out id) && id > 0 && !string.IsNullOrEmpty(txt_EmployeeId.Text.Trim()))
         {
+            // The code is read with the searched employee's ID, not from the box, which may have been edited since.
+            DataSet ds = objLeaveApplicationEventData.GetEmployeeDetails(id);
+            if (ds.Tables[0].Rows.Count == 0) return;
             targetEmpId = id;
-            targetEmpCode = txt_EmployeeId.Text.Trim();
+            targetEmpCode = Convert.ToString(ds.Tables[0].Rows[0]["Employee_Code_Id"]);
         }
     }
 

@@ -232,11 +232,12 @@ public partial class Transactions_TA_UI_Transactions_WFHEntryModify : Base.BaseP
         }
 
         string strCurrentStatus = Convert.ToString(dr["WFH_Status"]);
+        string strOwnerCode = Convert.ToString(dr["WFH_EmployeeID"]);
 
         objWFH.InsertUpdateWFHEntry(
             "U",
             gintWFHId,
-            gstrEmployeeCodeId,
+            strOwnerCode,
             gintUserId,
             strWFHReason,
             strRemarks,
@@ -291,7 +292,7 @@ public partial class Transactions_TA_UI_Transactions_WFHEntryModify : Base.BaseP
             strApproverMailId,
             strCCMailId,
             Convert.ToString(dr["Employee_Name"]),
-            gstrEmployeeCodeId,
+            strOwnerCode,
             strWFHReason,
             strRemarks,
             strFromDateText,
@@ -336,80 +337,81 @@ public partial class Transactions_TA_UI_Transactions_WFHEntryModify : Base.BaseP
             }
 
             string strMailBody = Convert.ToString(dtMailData.Rows[0]["ScriptText"]);
-            MailMessage objMail = new MailMessage();
-
-            // The logged-in user's address is the sender when it is set. Otherwise the FromId app
-            // setting is used.
-            if (Session["loginEmailId"] != null && Convert.ToString(Session["loginEmailId"]) != string.Empty)
+            using (MailMessage objMail = new MailMessage())
             {
-                objMail.From = new MailAddress(Convert.ToString(Session["loginEmailId"]));
+                // The logged-in user's address is the sender when it is set. Otherwise the FromId app
+                // setting is used.
+                if (Session["loginEmailId"] != null && Convert.ToString(Session["loginEmailId"]) != string.Empty)
+                {
+                    objMail.From = new MailAddress(Convert.ToString(Session["loginEmailId"]));
+                }
+                else
+                {
+                    objMail.From = new MailAddress(ConfigurationManager.AppSettings.Get("FromId"));
+                }
+
+                objMail.To.Add(new MailAddress(ToMailId));
+
+                // Add CC (employee own email) — skip if same as To
+                if (!string.IsNullOrEmpty(CCMailId) && CCMailId != ToMailId)
+                {
+                    objMail.CC.Add(new MailAddress(CCMailId));
+                }
+
+                string strCurrentDate = DateTime.Now.ToString(Convert.ToString(Session["MDateFormat"]));
+
+                DataSet dsEmp = objLeaveApplicationEventData.GetEmployeeDetails(TargetEmpId);
+                string strLevelName = (dsEmp != null && dsEmp.Tables.Count > 0 && dsEmp.Tables[0].Rows.Count > 0)
+                    ? Convert.ToString(dsEmp.Tables[0].Rows[0]["levelName"]) : string.Empty;
+                // Falls back to the passed name when there is no details row, or when first and last
+                // name are both blank (see the check below).
+                string strEmpFullName = (dsEmp != null && dsEmp.Tables.Count > 0 && dsEmp.Tables[0].Rows.Count > 0)
+                    ? (Convert.ToString(dsEmp.Tables[0].Rows[0]["Employee_FirstName"]) + " " +
+                       Convert.ToString(dsEmp.Tables[0].Rows[0]["Employee_LastName"])).Trim() : EmployeeName;
+
+                if (string.IsNullOrWhiteSpace(strEmpFullName))
+                {
+                    strEmpFullName = EmployeeName;
+                }
+
+                // Layout: "<form title> - <today> | <code> - <name> | <level> - Modified".
+                objMail.Subject = rm.GetString("email_WFHApplicationForm", ci)
+                    + " - " + strCurrentDate
+                    + " | " + EmployeeCodeId + " - " + strEmpFullName
+                    + " | " + strLevelName
+                    + " - Modified";
+
+                objMail.Body = strMailBody;
+
+                objMail.Body = objMail.Body.Replace("<<lblWFHForm>>", rm.GetString("email_WFHApplicationForm", ci));
+                objMail.Body = objMail.Body.Replace("<<ltr_rtl>>", rm.GetString("Direction", ci));
+                objMail.Body = objMail.Body.Replace("<<lblEmployeeID>>", rm.GetString("email_EmployeeId", ci));
+                objMail.Body = objMail.Body.Replace("<<EmployeeID>>", EmployeeCodeId);
+                objMail.Body = objMail.Body.Replace("<<lblEmployeeName>>", rm.GetString("email_EmployeeName", ci));
+                objMail.Body = objMail.Body.Replace("<<EmployeeName>>", strEmpFullName);
+                objMail.Body = objMail.Body.Replace("<<lblApplicationDate>>", rm.GetString("email_WFHApplicationDate", ci));
+                objMail.Body = objMail.Body.Replace("<<ApplicationDate>>", strCurrentDate);
+                objMail.Body = objMail.Body.Replace("<<lblWFHDate>>", rm.GetString("email_WFHDate", ci));
+                objMail.Body = objMail.Body.Replace("<<lblFromDate>>", rm.GetString("email_FromDate", ci));
+                objMail.Body = objMail.Body.Replace("<<lblToDate>>", rm.GetString("email_ToDate", ci));
+                objMail.Body = objMail.Body.Replace("<<FromDate>>", FromDateText);
+                objMail.Body = objMail.Body.Replace("<<ToDate>>", ToDateText);
+                objMail.Body = objMail.Body.Replace("<<lblReason>>", rm.GetString("email_Reason", ci));
+                objMail.Body = objMail.Body.Replace("<<Reason>>", Reason);
+                objMail.Body = objMail.Body.Replace("<<lblRemarks>>", rm.GetString("email_Remarks", ci));
+                objMail.Body = objMail.Body.Replace("<<Remarks>>", Remarks);
+                objMail.Body = objMail.Body.Replace("<<lblStatus>>", rm.GetString("email_Status", ci));
+                objMail.Body = objMail.Body.Replace("<<Status>>", "Modified (" + CurrentStatus + ")");
+
+                // Removes the approval-link block from the template, since a modification mail offers
+                // no approval. It must match the template text character for character, or the link
+                // stays in.
+                string strLinkData = "<font face=\"Arial\" size=\"2\"><a href=\"<<LinkData>>\">" +
+                                     "Click here for approval </a></font>";
+                objMail.Body = objMail.Body.Replace(strLinkData, string.Empty);
+
+                objCommon.SendMail(objMail);
             }
-            else
-            {
-                objMail.From = new MailAddress(ConfigurationManager.AppSettings.Get("FromId"));
-            }
-
-            objMail.To.Add(new MailAddress(ToMailId));
-
-            // Add CC (employee own email) — skip if same as To
-            if (!string.IsNullOrEmpty(CCMailId) && CCMailId != ToMailId)
-            {
-                objMail.CC.Add(new MailAddress(CCMailId));
-            }
-
-            string strCurrentDate = DateTime.Now.ToString(Convert.ToString(Session["MDateFormat"]));
-
-            DataSet dsEmp = objLeaveApplicationEventData.GetEmployeeDetails(TargetEmpId);
-            string strLevelName = (dsEmp != null && dsEmp.Tables.Count > 0 && dsEmp.Tables[0].Rows.Count > 0)
-                ? Convert.ToString(dsEmp.Tables[0].Rows[0]["levelName"]) : string.Empty;
-            // Falls back to the passed name when there is no details row, or when first and last
-            // name are both blank (see the check below).
-            string strEmpFullName = (dsEmp != null && dsEmp.Tables.Count > 0 && dsEmp.Tables[0].Rows.Count > 0)
-                ? (Convert.ToString(dsEmp.Tables[0].Rows[0]["Employee_FirstName"]) + " " +
-                   Convert.ToString(dsEmp.Tables[0].Rows[0]["Employee_LastName"])).Trim() : EmployeeName;
-
-            if (string.IsNullOrWhiteSpace(strEmpFullName))
-            {
-                strEmpFullName = EmployeeName;
-            }
-
-            // Layout: "<form title> - <today> | <code> - <name> | <level> - Modified".
-            objMail.Subject = rm.GetString("email_WFHApplicationForm", ci)
-                + " - " + strCurrentDate
-                + " | " + EmployeeCodeId + " - " + strEmpFullName
-                + " | " + strLevelName
-                + " - Modified";
-
-            objMail.Body = strMailBody;
-
-            objMail.Body = objMail.Body.Replace("<<lblWFHForm>>", rm.GetString("email_WFHApplicationForm", ci));
-            objMail.Body = objMail.Body.Replace("<<ltr_rtl>>", rm.GetString("Direction", ci));
-            objMail.Body = objMail.Body.Replace("<<lblEmployeeID>>", rm.GetString("email_EmployeeId", ci));
-            objMail.Body = objMail.Body.Replace("<<EmployeeID>>", EmployeeCodeId);
-            objMail.Body = objMail.Body.Replace("<<lblEmployeeName>>", rm.GetString("email_EmployeeName", ci));
-            objMail.Body = objMail.Body.Replace("<<EmployeeName>>", strEmpFullName);
-            objMail.Body = objMail.Body.Replace("<<lblApplicationDate>>", rm.GetString("email_WFHApplicationDate", ci));
-            objMail.Body = objMail.Body.Replace("<<ApplicationDate>>", strCurrentDate);
-            objMail.Body = objMail.Body.Replace("<<lblWFHDate>>", rm.GetString("email_WFHDate", ci));
-            objMail.Body = objMail.Body.Replace("<<lblFromDate>>", rm.GetString("email_FromDate", ci));
-            objMail.Body = objMail.Body.Replace("<<lblToDate>>", rm.GetString("email_ToDate", ci));
-            objMail.Body = objMail.Body.Replace("<<FromDate>>", FromDateText);
-            objMail.Body = objMail.Body.Replace("<<ToDate>>", ToDateText);
-            objMail.Body = objMail.Body.Replace("<<lblReason>>", rm.GetString("email_Reason", ci));
-            objMail.Body = objMail.Body.Replace("<<Reason>>", Reason);
-            objMail.Body = objMail.Body.Replace("<<lblRemarks>>", rm.GetString("email_Remarks", ci));
-            objMail.Body = objMail.Body.Replace("<<Remarks>>", Remarks);
-            objMail.Body = objMail.Body.Replace("<<lblStatus>>", rm.GetString("email_Status", ci));
-            objMail.Body = objMail.Body.Replace("<<Status>>", "Modified (" + CurrentStatus + ")");
-
-            // Removes the approval-link block from the template, since a modification mail offers
-            // no approval. It must match the template text character for character, or the link
-            // stays in.
-            string strLinkData = "<font face=\"Arial\" size=\"2\"><a href=\"<<LinkData>>\">" +
-                                 "Click here for approval </a></font>";
-            objMail.Body = objMail.Body.Replace(strLinkData, string.Empty);
-
-            objCommon.SendMail(objMail);
         }
         catch
         {

@@ -94,7 +94,8 @@ public partial class Transactions_TA_UI_Transactions_WFHList : Base.BasePage
                 Convert.ToInt32(Session["userGroup_Id"]), "");
             if (dsRights != null && dsRights.Tables.Count > 0 && dsRights.Tables[0].Rows.Count > 0)
             {
-                gblnRightView = Convert.ToBoolean(dsRights.Tables[0].Rows[0]["viewPrv"]);
+                gblnRightView = dsRights.Tables[0].Rows[0]["viewPrv"] != DBNull.Value &&
+                    Convert.ToBoolean(dsRights.Tables[0].Rows[0]["viewPrv"]);
                 blnAddPrv = dsRights.Tables[0].Rows[0]["addPrv"] != DBNull.Value &&
                     Convert.ToInt32(dsRights.Tables[0].Rows[0]["addPrv"]) == 1;
                 gblnRightDelete = dsRights.Tables[0].Rows[0]["deletePrv"] != DBNull.Value &&

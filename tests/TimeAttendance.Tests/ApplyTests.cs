@@ -130,5 +130,11 @@ public class ApplyTests
         b.Post("btn_Submit", "txt_FromDate", "19/01/2027", "txt_ToDate", "19/01/2027", "ddl_WFHReason", "Medical");
         Assert.Equal(p.Code + " " + manager.Id, Db.Scalar("SELECT WFH_EmployeeID || ' ' || RequestedBy FROM WFH_Entry WHERE Emp_Id = @id", "@id", p.Id));
         Assert.Equal("", Convert.ToString(Db.Scalar("SELECT 1 FROM WFH_Entry WHERE Emp_Id = @id", "@id", manager.Id)));
+
+        Person q = Db.Employee(3);
+        b.Get(Add);
+        b.Post("btn_Search", "txt_EmployeeId", q.Code);
+        b.Post("btn_Submit", "txt_EmployeeId", p.Code, "txt_FromDate", "20/01/2027", "txt_ToDate", "20/01/2027", "ddl_WFHReason", "Medical");
+        Assert.Equal(q.Code, Db.Scalar("SELECT WFH_EmployeeID FROM WFH_Entry WHERE Emp_Id = @id", "@id", q.Id));
     }
 }

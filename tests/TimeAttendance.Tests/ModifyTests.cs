@@ -31,6 +31,19 @@ public class ModifyTests
     }
 
     [Fact]
+    public void A_super_admin_changes_another_employees_entry_and_the_mail_names_the_owner()
+    {
+        Person manager = Db.Employee(2);
+        Person p = Db.Employee(3, reportingTo: manager.Id);
+        int id = Db.Entry(p, "Pending", Jan19, Jan19);
+        Browser b = Db.Employee(1).LogIn();
+        b.Get(Modify + "?WID=" + id);
+        b.Post("btn_Update", "ddl_WFHReason", "Personal");
+        Assert.Equal(p.Code + "|Personal", Db.Scalar("SELECT WFH_EmployeeID || '|' || WFH_Reason FROM WFH_Entry WHERE WFH_Id = @id", "@id", id));
+        Assert.Contains("<td>" + p.Code + "</td>", Assert.Single(Mails.To(manager.Mail)));
+    }
+
+    [Fact]
     public void Another_employees_entry_an_actioned_one_or_no_id_goes_back_to_the_list()
     {
         Person p = Db.Employee(3);
