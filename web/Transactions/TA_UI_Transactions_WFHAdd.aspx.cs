@@ -428,8 +428,8 @@ public class Transactions_TA_UI_Transactions_WFHAdd : BasePage, System.Web.Sessi
                     {
                         string exSession = Convert.ToString(ex["Session"]);
                         // An existing Full Day WFH clashes; otherwise only the same session clashes.
-                        bool eitherFull = (exSession == "Full Day");
-                        if (eitherFull || string.Equals(exSession, dateSessions[0].Value, StringComparison.OrdinalIgnoreCase))
+                        bool existingIsFull = (exSession == "Full Day");
+                        if (existingIsFull || string.Equals(exSession, dateSessions[0].Value, StringComparison.OrdinalIgnoreCase))
                         {
                             exists = true;
                             break;
@@ -464,11 +464,11 @@ public class Transactions_TA_UI_Transactions_WFHAdd : BasePage, System.Web.Sessi
                     //   - New request is Full day  -> any existing Leave clashes.
                     //   - Existing Leave spans different sessions -> clashes.
                     //   - Otherwise -> clashes only when the sessions match.
-                    bool partialGap = (leaveSessionFrom != leaveSessionTo);
+                    bool leaveSpansSessions = (leaveSessionFrom != leaveSessionTo);
                     bool newIsFullDay = (entry.Value == "Full Day");
-                    bool legacyMatch = partialGap
+                    bool sessionsClash = leaveSpansSessions
                                        || string.Equals(leaveSessionFrom, entry.Value, StringComparison.OrdinalIgnoreCase);
-                    if (newIsFullDay || legacyMatch)
+                    if (newIsFullDay || sessionsClash)
                     {
                         ScriptManager.RegisterStartupScript(this, GetType(), "Alert",
                             "alert('WFH cannot be applied - a Leave already exists on " + entry.Key.ToString(gstrDateFormat) + ".');", true);
@@ -489,10 +489,10 @@ public class Transactions_TA_UI_Transactions_WFHAdd : BasePage, System.Web.Sessi
                 long lShiftId = Convert.ToInt64(dsShiftLookup.Tables[0].Rows[0]["ShiftId"]);
                 if (lShiftId > 0)
                 {
-                    DataSet dsShiftSlice = objShift.SelectShiftById(Convert.ToInt32(lShiftId));
-                    if (dsShiftSlice != null && dsShiftSlice.Tables.Count > 0 && dsShiftSlice.Tables[0].Rows.Count > 0)
+                    DataSet dsShift = objShift.SelectShiftById(Convert.ToInt32(lShiftId));
+                    if (dsShift != null && dsShift.Tables.Count > 0 && dsShift.Tables[0].Rows.Count > 0)
                     {
-                        DataRow drShift = dsShiftSlice.Tables[0].Rows[0];
+                        DataRow drShift = dsShift.Tables[0].Rows[0];
                         string shiftStart = Convert.ToString(drShift["Shift_StartTime"]);
                         string shiftEnd = Convert.ToString(drShift["Shift_EndTime"]);
                         if (!(shiftStart.Contains("PM") && shiftEnd.Contains("AM")))
@@ -672,14 +672,14 @@ public class Transactions_TA_UI_Transactions_WFHAdd : BasePage, System.Web.Sessi
             objMail.To.Add(new MailAddress(ToMailId));
             if (!string.IsNullOrEmpty(CCMailId))
             {
-                string mailListPipe = ";" + (ToMailId ?? string.Empty) + ";";
+                string mailList = ";" + (ToMailId ?? string.Empty) + ";";
                 foreach (string cc in CCMailId.Split(';'))
                 {
                     string ccAddr = cc.Trim();
                     if (string.IsNullOrEmpty(ccAddr)) continue;
-                    if (mailListPipe.IndexOf(";" + ccAddr + ";", StringComparison.OrdinalIgnoreCase) >= 0) continue;
+                    if (mailList.IndexOf(";" + ccAddr + ";", StringComparison.OrdinalIgnoreCase) >= 0) continue;
                     objMail.CC.Add(new MailAddress(ccAddr));
-                    mailListPipe += ccAddr + ";";
+                    mailList += ccAddr + ";";
                 }
             }
 

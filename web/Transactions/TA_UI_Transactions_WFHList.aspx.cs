@@ -442,10 +442,10 @@ public partial class Transactions_TA_UI_Transactions_WFHList : Base.BasePage
             return;
         }
 
-        bool isSelf = gblnIsSuperAdmin
+        bool canEditAnyEntry = gblnIsSuperAdmin
             || Convert.ToString(Session["HasSpecialRights"]) == "True";
 
-        if (isSelf)
+        if (canEditAnyEntry)
         {
             Response.Redirect("TA_UI_Transactions_WFHEntryModify.aspx?WID=" + intWFHId);
         }
