@@ -24,8 +24,7 @@ public partial class UserControls_TA_uc_LevelsModify : System.Web.UI.UserControl
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        String s = Convert.ToString(Session["Session_ActiveLanguage"]);
-        rm = new System.Resources.ResourceManager(s, Assembly.Load("App_GlobalResources"));
+        rm = new System.Resources.ResourceManager(Convert.ToString(Session["Session_ActiveLanguage"]), Assembly.Load("App_GlobalResources"));
         ci = Thread.CurrentThread.CurrentCulture;
         getLev();
     }
@@ -47,14 +46,12 @@ public partial class UserControls_TA_uc_LevelsModify : System.Web.UI.UserControl
         string levArray = "";
         string orgArray = "";
         string levNames = "";
-        DataSet dsLevels = new DataSet();
-        DataSet dsOrg = new DataSet();
         int orgDesignation = Convert.ToInt16(Session["orgLevelid"]);
         int orgdesignationid = 0;
         int reportingTo = 0;
         int athorityTo = 0;
         objCommon.GetParentLevels_FromLevelID(orgDesignation);
-        dsLevels = objCommon.GetParentLevels();
+        DataSet dsLevels = objCommon.GetParentLevels();
         int totLevels = 0;
         foreach (DataRow dr in dsLevels.Tables[0].Rows)
         {
@@ -78,8 +75,7 @@ public partial class UserControls_TA_uc_LevelsModify : System.Web.UI.UserControl
         org_levelsEventData objorglevels = new org_levelsEventData();
         objorglevels.GetOrgParentLevels_FromID(Parentdesignation);
 
-        DataSet dsOrgLevels = new DataSet();
-        dsOrgLevels = objorglevels.GetOrgParentLevels();
+        DataSet dsOrgLevels = objorglevels.GetOrgParentLevels();
         totLevels = 0;
         foreach (DataRow dr in dsOrgLevels.Tables[0].Rows)
         {

@@ -44,11 +44,11 @@ public partial class UserControls_TA_uc_MainMenu : System.Web.UI.UserControl
             }
             else
             {
-                string[] DataArray = Convert.ToString(Cache[Session["EmployeeId"].ToString().ToUpper()]).Split(',');
+                string[] DataArray = CasheData.Split(',');
                 // The third field of the cached record is a session id. If it differs from the
                 // current session, this request is sent back to the index page. A record with
                 // fewer than three fields throws here.
-                string CacheSessionId = DataArray[2].ToString();
+                string CacheSessionId = DataArray[2];
                 if (Session.SessionID != CacheSessionId)
                 {
                     Response.Redirect("../index.aspx");
@@ -79,9 +79,7 @@ public partial class UserControls_TA_uc_MainMenu : System.Web.UI.UserControl
         }
         else
         {
-            AssemblyName assembly = new AssemblyName("App_GlobalResources");
-            String s = Convert.ToString(Session["Session_ActiveLanguage"]);
-            rm = new System.Resources.ResourceManager(s, Assembly.Load(assembly));
+            rm = new System.Resources.ResourceManager(Convert.ToString(Session["Session_ActiveLanguage"]), Assembly.Load("App_GlobalResources"));
             ci = Thread.CurrentThread.CurrentCulture;
             LoadStrings(ci);
         }
@@ -132,9 +130,8 @@ public partial class UserControls_TA_uc_MainMenu : System.Web.UI.UserControl
         }
         else
         {
-            AssemblyName assembly = new AssemblyName("App_GlobalResources");
             LangName = Convert.ToString(Session["Session_ActiveLanguage"]);
-            rm = new System.Resources.ResourceManager(LangName, Assembly.Load(assembly));
+            rm = new System.Resources.ResourceManager(LangName, Assembly.Load("App_GlobalResources"));
             ci = Thread.CurrentThread.CurrentCulture;
 
         }
@@ -161,7 +158,6 @@ public partial class UserControls_TA_uc_MainMenu : System.Web.UI.UserControl
         DataSet dsReports = new DataSet();
 
         int i = 0, j = 0;
-        int submenucount = 1;
 
         divMenu.InnerHtml = "<div id='divMenu' class='menu'>";
         divMenu.InnerHtml += "<ul class='tabs'>";
@@ -230,7 +226,6 @@ public partial class UserControls_TA_uc_MainMenu : System.Web.UI.UserControl
                 divMenu.InnerHtml += "</li>";
                 ds_User.Clear();
                 ds_User.Dispose();
-                submenucount++;
             }
         }
         divMenu.InnerHtml += "</ul>";

@@ -34,9 +34,7 @@ public partial class UserControls_TA_uc_OrganizationLeft : System.Web.UI.UserCon
         }
         else
         {
-            AssemblyName assembly = new AssemblyName("App_GlobalResources");
-            String s = Convert.ToString(Session["Session_ActiveLanguage"]);
-            rm = new System.Resources.ResourceManager(s, Assembly.Load(assembly));
+            rm = new System.Resources.ResourceManager(Convert.ToString(Session["Session_ActiveLanguage"]), Assembly.Load("App_GlobalResources"));
             ci = Thread.CurrentThread.CurrentCulture;
 
         }
